@@ -20,7 +20,7 @@ SETTING=$(grep -o 'key="DbName" value="[^"]*"' web/web.config)
 DB=$(echo "$SETTING" | grep -o 'Database=[^;"]*' | cut -d= -f2)
 PASSWORD=$(echo "$SETTING" | grep -o 'Password=[^;"]*' | cut -d= -f2)
 psql_() { su postgres -c "psql -q -v ON_ERROR_STOP=1 $*"; }
-[ "${1:-}" = start ] || psql_ "-c 'DROP DATABASE IF EXISTS $DB'"
+[ "${1:-}" = start ] || psql_ "-c 'DROP DATABASE IF EXISTS $DB WITH (FORCE)'"
 if ! psql_ "-tAc \"SELECT 1 FROM pg_database WHERE datname = '$DB'\"" | grep -q 1; then
   psql_ "-c \"ALTER USER postgres PASSWORD '$PASSWORD'\" -c 'CREATE DATABASE $DB'"
   for f in stubs/registry.sql src/UID02102A.sql; do psql_ "-d $DB" < "$f"; done

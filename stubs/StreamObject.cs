@@ -321,7 +321,7 @@ namespace Dot.StreamObject
         }
         private static PropertyInfo Property(Type TYPE, AttributeMapping MAPPING)
         {
-            return TYPE.GetProperties().First(o => o.GetCustomAttribute<AttributeMapping>() == MAPPING);
+            return TYPE.GetProperties().First(o => o.GetCustomAttribute<AttributeMapping>() != null && o.GetCustomAttribute<AttributeMapping>().ColumnName == MAPPING.ColumnName);
         }
         private object Value(EntityObject ENTITY, AttributeMapping MAPPING)
         {
