@@ -284,8 +284,7 @@ namespace Ixlelin.Framework.UI
     }
 
     /// <summary>
-    /// A set of buttons by BTNS_CODE: BASIC is First to Cancel, Edit and Delete only for a read
-    /// record; the registry holds no other set.
+    /// A set of buttons by BTNS_CODE: BASIC is First to Cancel; the registry holds no other set.
     /// </summary>
     public class ZZBTNS : AComponent
     {
@@ -295,8 +294,8 @@ namespace Ixlelin.Framework.UI
             new string[] { "Next", "RETRIEVE;NEXT", "VIEW", "VIEW" },
             new string[] { "Last", "RETRIEVE;LAST", "VIEW", "VIEW" },
             new string[] { "Add", "DEFAULT", "ADDNEW", "VIEW" },
-            new string[] { "Edit", "RETRIEVE;", "UPDATE", "VIEW", DATA_STATUS_CODEs.Verified },
-            new string[] { "Delete", "DELETE", "VIEW", "VIEW", DATA_STATUS_CODEs.Verified },
+            new string[] { "Edit", "RETRIEVE;", "UPDATE", "VIEW" },
+            new string[] { "Delete", "DELETE", "VIEW", "VIEW" },
             new string[] { "Save", "SAVE", "VIEW", "ADDNEW,UPDATE" },
             new string[] { "Cancel", "RETRIEVE;CANCEL", "VIEW", "ADDNEW,UPDATE" } };
         private string _BTNS_CODE = "";
@@ -327,7 +326,7 @@ namespace Ixlelin.Framework.UI
             _XWebBTNS = new WebBTNS();
             if (_BTNS_CODE.StartsWith("BASIC;"))
             {
-                _XWebBTNS.AddRange(BASIC.Where(o => o.Length < 5 || o[4] == _DATA_STATUS_CODE));
+                _XWebBTNS.AddRange(BASIC);
             }
         }
     }
@@ -398,13 +397,24 @@ namespace Ixlelin.Framework.UI
         }
         public void OnInit(HttpContext objHttpContext)
         {
+            ZZLOGON_ID = XLiveManagement.getInstance()[objHttpContext.Request["ZZLiveBlock"] ?? ""].getValue("LOGON_ID");
         }
         public void AddXWhereClause(string MODE, string COLUMN_NAMES, string VALUE)
         {
             _XWhereClauses.Add(new string[] { MODE, COLUMN_NAMES, VALUE });
         }
+        /// <summary>
+        /// Lists nothing to a user without the ACCESS right on UID_CODE.
+        /// </summary>
         public void Process()
         {
+            ZZDocsPermission oPermission = new ZZDocsPermission();
+            oPermission.Trans = Trans;
+            _Wxf = new Wxf();
+            if (!oPermission.AccessRight(UID_CODE, ZZLOGON_ID, "ACCESS"))
+            {
+                return;
+            }
             ZZSQLStatement oStatement = new ZZSQLStatement();
             oStatement.Trans = Trans;
             oStatement.UID_CODE = UID_CODE;
@@ -421,7 +431,6 @@ namespace Ixlelin.Framework.UI
             oQuery.Open();
             ZZCOLUMN oColumn = new ZZCOLUMN();
             oColumn.Trans = Trans;
-            _Wxf = new Wxf();
             _Wxf.XDeclareStart();
             oQLite.AttributeMappings.ForEach(_Wxf.XDeclare);
             _Wxf.XDeclareFinal();
@@ -536,7 +545,7 @@ namespace Ixlelin.Framework.UI
             string STATUS = VIEW_STATUS_CODE == "" ? "VIEW" : VIEW_STATUS_CODE;
             StringBuilder o = new StringBuilder("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" + Encode(UID_CODE) + "</title>"
                 + "<script>function ZZ(a,s,o){var f=document.forms[0];f.ZZEventArgs.value=a;f.ZZEventStatus.value=s;f.ZZEventOpts.value=o;f.submit();}</script>"
-                + "</head><body><form method=\"post\"><p>");
+                + "<style>input[readonly]{background:#eee}tr.current{font-weight:bold}</style></head><body><form method=\"post\"><p>");
             foreach (string PANEL in _Panels.Panels)
             {
                 o.Append(Button(PANEL, "RETRIEVE;ACTIVETAB", "VIEW", ""));
@@ -579,7 +588,7 @@ namespace Ixlelin.Framework.UI
                 _WxfPanel.Wxf.Columns.ForEach(c => o.Append("<th>" + Encode(c.Name) + "</th>"));
                 foreach (VContexts oRow in _WxfPanel.Wxf.Rows)
                 {
-                    o.Append("</tr><tr" + (oRow.getValue("PK_DATA") == _WxfPanel.Pointer_Value ? " class=\"current\" style=\"font-weight:bold\"" : "")
+                    o.Append("</tr><tr" + (oRow.getValue("PK_DATA") == _WxfPanel.Pointer_Value ? " class=\"current\"" : "")
                         + " onclick=\"ZZ('RETRIEVE;PICKUP','VIEW','" + Encode(oRow.getValue("PK_DATA")) + "')\">");
                     _WxfPanel.Wxf.Columns.ForEach(c => o.Append("<td>" + Encode(oRow.getValue(c.Name)) + "</td>"));
                 }
