@@ -140,7 +140,7 @@ namespace Ixlelin.UserPanel
 
             QueryRows objQuery = new QueryRows(this.Trans);
             objQuery.CommandText = objQLite.SQLStatement;
-            objQuery.Top = 10;
+            objQuery.Top = objEventArgs.Top;
             objQuery.Open();
 
             Dot.StreamObject.Wxf objwxf = new Dot.StreamObject.Wxf();

@@ -72,7 +72,7 @@ namespace Ixlelin.UserPanel
 					_XEventArgs.Data["LOOKUP_DATA"] = _UID02102AV.ZZLookup;
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "PREFIX_CODE";
 					_UID02102AV.ZZPanels["UID02102A","lookup"] = _UID02102AV.ZZLookup;
-					_UID02102AV.ZZPanels["UID02102A","column"] = _UID02102AV.ZZLookup;
+					_UID02102AV.ZZPanels["UID02102A","column"] = "PREFIX_CODE";
 				}
 			}
 			else if (cDefined_Code == "PICKUP")
@@ -257,6 +257,7 @@ namespace Ixlelin.UserPanel
       } 
       catch (Exception ex) 
       {
+        _UID02102AV.Exceptions.Add(new LogisticException("UID02102A", ex.Message, ""));
         ZZTrace.Error(ZFILE_NAME, ex);
 
         try

@@ -479,6 +479,8 @@ namespace Ixlelin.UserPanel
 			dbVar_btns_UID02102A_PRINT.Process();
 
 			oWindow.AddToolBar(this.objWebBTNS);
+			oWindow.AddToolBar(dbVar_btns_UID02102A_FUNS.XWebBTNS);
+			oWindow.AddToolBar(dbVar_btns_UID02102A_PRINT.XWebBTNS);
 
 			// The view status and stage are written back into the status data, so they carry over
 			// to the next request. The window and the list get the same values, so all three

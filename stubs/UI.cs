@@ -505,9 +505,12 @@ namespace Ixlelin.Framework.UI
         {
             _WxfPanel = oPanel;
         }
+        /// <summary>
+        /// Adds a set of buttons to the toolbar, after those already on it.
+        /// </summary>
         public void AddToolBar(WebBTNS oButtons)
         {
-            _ToolBar = oButtons;
+            _ToolBar.AddRange(oButtons);
         }
 
         /// <summary>

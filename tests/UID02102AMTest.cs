@@ -187,6 +187,9 @@ namespace Ixlelin.UserPanel.Tests
             Assert.Equal("Name B", oRow.getValue("PREFIX_NAME01"));
             Assert.Equal(new UID02102AE { PREFIX_CODE = "B" }.PK_DATA, oRow.getValue("PK_DATA"));
             Assert.Equal(3, Model().Search(Args(""), new UID02102AE()).Wxf.Rows.Count);
+            XEventArgs oArgs = Args("");
+            oArgs.Top = 2;
+            Assert.Equal(2, Model().Search(oArgs, new UID02102AE()).Wxf.Rows.Count);
         }
 
         [Fact]

@@ -119,6 +119,8 @@ namespace Ixlelin.UserPanel.Tests
             Assert.Equal("vb", Field(PAGE, "Txt_Quick_Lookup"));
             Assert.Equal("C", Code(PAGE));
             Assert.DoesNotContain("<td>A</td>", PAGE);
+            PAGE = Click(Click(Open(), "Lookup", "Txt_Quick_Lookup", "b", "Txt_Quick_Field", ""), "UID02102A");
+            Assert.Equal("C", Code(Click(PAGE, "Lookup", "Txt_Quick_Lookup", "c")));
         }
 
         [Fact]
@@ -128,6 +130,9 @@ namespace Ixlelin.UserPanel.Tests
             Assert.DoesNotContain("name=\"Txt_ZUPREFXM_PREFIX_CODE\" value=\"\" readonly", PAGE);
             PAGE = Click(PAGE, "Save", "Txt_ZUPREFXM_PREFIX_CODE", "N", "Txt_ZUPREFXM_PREFIX_NAME01", "");
             Assert.Contains("PREFIX_NAME01: DataMiss", PAGE);
+            Assert.Null(Row("N"));
+            PAGE = Click(PAGE, "Save", "Txt_ZUPREFXM_PREFIX_NAME01", new string('N', 41), "Txt_ZUPREFXM_PREFIX_VALUE", "NV", "Txt_ZUPREFXM_TOTAL_WIDTH", "8");
+            Assert.Contains("<li>UID02102A: ", PAGE);
             Assert.Null(Row("N"));
             PAGE = Click(PAGE, "Save", "Txt_ZUPREFXM_PREFIX_NAME01", "New", "Txt_ZUPREFXM_PREFIX_VALUE", "NV", "Txt_ZUPREFXM_TOTAL_WIDTH", "8");
             Assert.Equal("DEMO", Field(PAGE, "Txt_ZUPREFXM_UZADD_USER"));
