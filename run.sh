@@ -13,7 +13,8 @@ if [ -n "$MISSING" ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $MISSING >/dev/null
 fi
-service postgresql start >/dev/null
+# A server killed with the last session may leave its socket's lock behind: drop it and try again.
+service postgresql start >/dev/null || { rm -f /var/run/postgresql/.s.PGSQL.*; service postgresql start >/dev/null; }
 
 # The database and password come from the one database setting, in web/web.config.
 SETTING=$(grep -o 'key="DbName" value="[^"]*"' web/web.config)
