@@ -147,8 +147,7 @@ namespace Ixlelin.UserPanel
             objwxf.XDeclareStart();
             foreach (AttributeMapping objCell in objQLite.AttributeMappings)
             {
-                AttributeMapping objEntity = (AttributeMapping)objCell;
-                objwxf.XDeclare(objEntity);
+                objwxf.XDeclare(objCell);
             }
             objwxf.XDeclareFinal();
 
@@ -164,16 +163,15 @@ namespace Ixlelin.UserPanel
                 i = 0;
                 foreach (AttributeMapping objCell in objQLite.AttributeMappings)
                 {
-                    AttributeMapping objEntity = (AttributeMapping)objCell;
                     Object objdata = objQuery[i];
 
-                    objwxf[objEntity.Name] = objdata;
-                    objZZCOLUMN.getDefault(objEntity.TableName, objEntity.ColumnName);
+                    objwxf[objCell.Name] = objdata;
+                    objZZCOLUMN.getDefault(objCell.TableName, objCell.ColumnName);
                     if (objZZCOLUMN.PK_COLUMN_BIT)
                     {
                         if (PK_DATA != "")
                             PK_DATA += "|";
-                        PK_DATA += Ixlelin.Framework.Util.ZZGeneral.Base64Encoder(objEntity.ColumnName + "=" + objdata);
+                        PK_DATA += Ixlelin.Framework.Util.ZZGeneral.Base64Encoder(objCell.ColumnName + "=" + objdata);
                     }
                     i++;
                 }
@@ -328,9 +326,9 @@ namespace Ixlelin.UserPanel
                 _Entity.PREFIX_VALUE = objEntity.PREFIX_VALUE;
                 _Entity.LAST_NO = objEntity.LAST_NO;
                 _Entity.TOTAL_WIDTH = objEntity.TOTAL_WIDTH;
-                _Entity.UZADD_DATE = _Convert.ToDateTimeString((Object)objEntity.ZADD_DATE);
+                _Entity.UZADD_DATE = _Convert.ToDateTimeString(objEntity.ZADD_DATE);
                 _Entity.UZADD_USER = objEntity.ZADD_USER;
-                _Entity.UZCHG_DATE = _Convert.ToDateTimeString((Object)objEntity.ZCHG_DATE);
+                _Entity.UZCHG_DATE = _Convert.ToDateTimeString(objEntity.ZCHG_DATE);
                 _Entity.UZCHG_USER = objEntity.ZCHG_USER;
                 _Entity.USECURITY_CODE1 = objEntity.ZSECURITY_CODE1;
                 _Entity.USECURITY_CODE2 = objEntity.ZSECURITY_CODE2;
@@ -374,17 +372,17 @@ namespace Ixlelin.UserPanel
                 objEntity.ZADD_USER = this.ZZLOGON_ID;
                 _DataPermission.TABLE_NAME = "ZUPREFXM";
                 _DataPermission.DataAccessRight();
-                objEntity.ZSECURITY_CODE1 = (String)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
-                objEntity.ZSECURITY_CODE2 = (String)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
-                objEntity.ZSECURITY_CODE3 = (String)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
-                objEntity.ZSECURITY_CODE4 = (String)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
-                objEntity.ZSECURITY_CODE5 = (String)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
-                objEntity.ZSECURITY_CODE6 = (String)_DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
-                objEntity.ZSECURITY_RIGHT = (int)_DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
+                objEntity.ZSECURITY_CODE1 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE1");
+                objEntity.ZSECURITY_CODE2 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE2");
+                objEntity.ZSECURITY_CODE3 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE3");
+                objEntity.ZSECURITY_CODE4 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE4");
+                objEntity.ZSECURITY_CODE5 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE5");
+                objEntity.ZSECURITY_CODE6 = _DataPermission.ACCESS_AUTH.getValue("SECURITY_CODE6");
+                objEntity.ZSECURITY_RIGHT = _DataPermission.ACCESS_AUTH.getInteger("SECURITY_RIGHT");
 
-                _Entity.UZADD_DATE = _Convert.ToDateTimeString((Object)objEntity.ZADD_DATE);
+                _Entity.UZADD_DATE = _Convert.ToDateTimeString(objEntity.ZADD_DATE);
                 _Entity.UZADD_USER = objEntity.ZADD_USER;
-                _Entity.UZCHG_DATE = _Convert.ToDateTimeString((Object)objEntity.ZCHG_DATE);
+                _Entity.UZCHG_DATE = _Convert.ToDateTimeString(objEntity.ZCHG_DATE);
                 _Entity.UZCHG_USER = objEntity.ZCHG_USER;
                 _Entity.USECURITY_CODE1 = objEntity.ZSECURITY_CODE1;
                 _Entity.USECURITY_CODE2 = objEntity.ZSECURITY_CODE2;
@@ -441,9 +439,9 @@ namespace Ixlelin.UserPanel
                     __Entity.TOTAL_WIDTH = _Entity.TOTAL_WIDTH;
                     this.Trans.SaveChanges(__Entity);
 
-                    _Entity.UZADD_DATE = _Convert.ToDateTimeString((Object)__Entity.ZADD_DATE);
+                    _Entity.UZADD_DATE = _Convert.ToDateTimeString(__Entity.ZADD_DATE);
                     _Entity.UZADD_USER = __Entity.ZADD_USER;
-                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString((Object)__Entity.ZCHG_DATE);
+                    _Entity.UZCHG_DATE = _Convert.ToDateTimeString(__Entity.ZCHG_DATE);
                     _Entity.UZCHG_USER = __Entity.ZCHG_USER;
                     _Entity.USECURITY_CODE1 = __Entity.ZSECURITY_CODE1;
                     _Entity.USECURITY_CODE2 = __Entity.ZSECURITY_CODE2;

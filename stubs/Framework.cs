@@ -54,7 +54,7 @@ namespace Ixlelin.Framework
         protected List<VContexts> Rows(string SQL, params object[] VALUES)
         {
             StreamContext oTrans = Trans ?? new StreamContext(DbName);
-            return oTrans.Rows(string.Format(SQL, VALUES.Select(o => (object)oTrans.Parameter(o)).ToArray()));
+            return oTrans.Rows(string.Format(SQL, VALUES.Select(o => oTrans.Parameter(o)).ToArray()));
         }
     }
 

@@ -26,7 +26,7 @@ namespace Ixlelin.UserPanel.Tests
         protected static void Sql(string SQL, params object[] VALUES)
         {
             StreamContext o = new StreamContext(ZZGeneral.DbName());
-            o.Execute(string.Format(SQL, VALUES.Select(v => (object)o.Parameter(v)).ToArray()));
+            o.Execute(string.Format(SQL, VALUES.Select(v => o.Parameter(v)).ToArray()));
         }
         /// <summary>
         /// A row for each code: name "Name CODE", value "VCODE".
