@@ -56,7 +56,6 @@ namespace Ixlelin.UserPanel
 					{
             string lcLookup = "";
 
-            lcLookup = "";
             lcLookup += ";ZUPREFXM.PREFIX_CODE";
             lcLookup += ";ZUPREFXM.PREFIX_NAME01";
             lcLookup += ";ZUPREFXM.PREFIX_VALUE";
@@ -280,8 +279,6 @@ namespace Ixlelin.UserPanel
     public override void OnInit(HttpContext objHttpContext)
     {
       _UID02102AV.OnInit(objHttpContext);
-
-      base.DbName = _UID02102AV.DbName;
 
       base.DbName = _UID02102AV.DbName;
       base.ZZEventArgs = _UID02102AV.ZZEventArgs;
