@@ -502,7 +502,7 @@ namespace Ixlelin.UserPanel
             return _Entity;
         }
 
-        public UID02102AE UserDefine(XEventArgs cMethod, UID02102AE _Entity)
+        public UID02102AE UserDefine(XEventArgs objEventArgs, UID02102AE _Entity)
         {
             return _Entity;
         }
